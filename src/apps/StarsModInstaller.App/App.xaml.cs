@@ -1,0 +1,7 @@
+using System.Windows;
+
+namespace StarsModInstaller.App;
+
+public partial class App : Application
+{
+}

@@ -1,0 +1,3 @@
+namespace StarsModInstaller.App.Catalog;
+
+internal sealed record CatalogLatestFile(string FileName, string? ModVersion);

@@ -1,0 +1,3 @@
+namespace StarsModInstaller.App.Catalog;
+
+internal sealed record CatalogMod(CatalogLatestFile? Latest, IReadOnlyList<CatalogModFile> Files);

@@ -1,0 +1,3 @@
+namespace StarsModInstaller.App.Catalog;
+
+internal sealed record CatalogModFile(string FileName, string ModVersion, DateTimeOffset UpdatedAt);

@@ -1,0 +1,3 @@
+namespace StarsModInstaller.App.Install;
+
+internal sealed record InstallCommandItem(string Source, string SourceId, string ModVersion, string FileName);
