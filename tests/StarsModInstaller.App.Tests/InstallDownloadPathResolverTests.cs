@@ -1,4 +1,3 @@
-using System.IO;
 using StarsModInstaller.App.Install;
 using Xunit;
 
